@@ -10,7 +10,8 @@ public enum ItemType
 public enum State
 {
 	On,
-	Off
+	Off,
+	Neutral
 }
 
 public enum LeapToolInterface

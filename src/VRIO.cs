@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public enum IOModeShortcut
 {
-	Disabled,
+	NoModeShortcut,
 	Manual,
 	VR,
 	ScreenAndMouse

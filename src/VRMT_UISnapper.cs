@@ -22,7 +22,7 @@ public class VRMT_UISnapper : MonoBehaviour
     {
         // The z of the camera-to-object vector projected on the camera forward; this depth equals
         // real view depth only when the camera is unrotated.
-        float depth = Vector3.Project(Camera.main.transform.position - transform.position, Camera.main.transform.forward).z;
+        float depth = Vector3.Project(transform.position - Camera.main.transform.position, Camera.main.transform.forward).z;
 
         float yLevel = 0;
         switch (verticalPosition)

@@ -39,7 +39,7 @@ public class VRMT_WorldConsole : MonoBehaviour
         consoleText.text += "\n" + message;
 
         // Sound plays and the text is re-shown only while the console container is visible;
-        // stopping coroutines cancels any pending hide.
+        // stopping coroutines cancels any pending hide, and the text hides again delay seconds after this message.
         if (me.container.activeSelf)
         {
             if (VRMT_AudioController.me)
@@ -48,6 +48,7 @@ public class VRMT_WorldConsole : MonoBehaviour
             me.StopAllCoroutines();
 
             me.GetComponent<Text>().enabled = true;
+            me.StartCoroutine(me.HideAfterDelay());
         }
     }
 

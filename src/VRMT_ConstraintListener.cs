@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class VRMT_ConstraintListener : MonoBehaviour
+{
+	public virtual void UpdateConstraint()
+	{
+	}
+}
