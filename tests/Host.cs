@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,6 +21,8 @@ static class Host
 	public static void Start(IOModeShortcut mode = IOModeShortcut.ScreenAndMouse)
 	{
 		File.Delete(VRMT_Config.SceneToLoad);
+		// A new scene in the same process: the span point container is made anew, as in a new run.
+		typeof(VRMT_SpanPointEntity).GetField("spanPointContainer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		ExampleScene.Build(mode);
 		// The press interval is timed across scenes: the last test's press must not drop this one's.
 		Run("wait 0.1");
