@@ -8,7 +8,7 @@ using System.Text.Json;
 
 public class JSONObject
 {
-	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
+	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY }
 
 	public static readonly JSONObject nullJO = new JSONObject(Type.NULL);
 
@@ -17,7 +17,6 @@ public class JSONObject
 	public List<JSONObject> list { get; private set; }
 	Type kind;
 	List<string> keys;
-	bool b;
 
 	public JSONObject(Type t) => Reset(t);
 
@@ -62,7 +61,6 @@ public class JSONObject
 				break;
 			case JsonValueKind.String: Reset(Type.STRING); str = e.GetString(); break;
 			case JsonValueKind.Number: Reset(Type.NUMBER); n = float.Parse(e.GetRawText(), NumberStyles.Float, CultureInfo.InvariantCulture); break;
-			case JsonValueKind.True: case JsonValueKind.False: Reset(Type.BOOL); b = e.GetBoolean(); break;
 			default: Reset(Type.NULL); break;
 		}
 	}
@@ -128,7 +126,6 @@ public class JSONObject
 			case Type.STRING: Quote(sb, str); break;
 			// Infinity and NaN have no JSON form; null keeps the text readable.
 			case Type.NUMBER: sb.Append(float.IsFinite(n) ? n.ToString("R", CultureInfo.InvariantCulture) : "null"); break;
-			case Type.BOOL: sb.Append(b ? "true" : "false"); break;
 			case Type.OBJECT:
 			case Type.ARRAY:
 				sb.Append(kind == Type.OBJECT ? '{' : '[');

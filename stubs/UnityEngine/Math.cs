@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 	}
 
 	public struct Vector3
@@ -107,7 +106,6 @@ namespace UnityEngine
 	{
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = (float)(Math.PI / 180);
-		public const float Rad2Deg = (float)(180 / Math.PI);
 
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
