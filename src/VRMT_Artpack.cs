@@ -40,9 +40,11 @@ public class VRMT_Artpack : MonoBehaviour
 		if (!replaceEntities || VRMT_Entity.entityContainer == null)
 			return;
 
-		foreach (Transform tr in VRMT_Entity.entityContainer)
+		// A copy of the entities, so that the replacements are not replaced in turn.
+		foreach (VRMT_Entity entity in VRMT_Entity.entityContainer.GetComponentsInChildren<VRMT_Entity>())
 		{
-			Transform replacement = VRMT_Entity.Create(tr.GetComponent<VRMT_Entity>().originalArtpackPropIdx, tr.position, tr.rotation);
+			Transform tr = entity.transform;
+			Transform replacement = VRMT_Entity.Create(entity.originalArtpackPropIdx, tr.position, tr.rotation);
 			replacement.localScale = tr.localScale;
 			Destroy(tr.gameObject);
 		}
