@@ -320,7 +320,6 @@ public class JobTests
 	public void GazeReticleFollowsTheTerrainHit()
 	{
 		Start();
-		Run("wait 0.02");
 		GameObject reticle = Find("Gaze Reticle");
 		Near(2.94f, reticle.transform.position.z);
 		Assert.True(reticle.GetComponent<Renderer>().enabled);

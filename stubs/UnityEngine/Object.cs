@@ -21,8 +21,6 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
-		public override bool Equals(object other) { return base.Equals(other); }
-		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, Quaternion.identity); }
 
