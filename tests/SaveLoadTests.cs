@@ -117,6 +117,18 @@ public class SaveLoadTests
 	}
 
 	[Fact]
+	public void AScriptsExceptionIsLoggedAndTheRunGoesOn()
+	{
+		Start();
+		Run("key space");
+		string log = Log(() => Load("{\"formatVersion\":2,\"activeArtpack\":0,\"entities\":[{\"propIdx\":99,\"position\":{\"x\":0,\"y\":0,\"z\":1},"
+			+ "\"rotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1},\"scale\":{\"x\":1,\"y\":1,\"z\":1}}],\"spanPoints\":[]}"));
+		Assert.Contains("IndexOutOfRangeException", log);
+		Assert.Contains("Will save on quit: True", Log(() => Run("click toggleSaveOnQuit")));
+		VRMT_GameController.ToggleSaveOnQuit();
+	}
+
+	[Fact]
 	public void PlayerPrefsSourceSavesAndLoads()
 	{
 		FieldInfo source = typeof(VRMT_EntitySaveLoad).GetField("saveLoadDataSource", BindingFlags.NonPublic | BindingFlags.Static);
