@@ -76,7 +76,7 @@ public static class ExampleScene
 		var touchscreen = input.AddComponent<VRMT_TouchscreenInput>();
 		GameObject floatingInterface = Make("Floating Interface", null, Vector3.zero);
 		floatingInterface.AddComponent<VRMT_FloatingInterface>().settingsButton = Visible("Settings Button", floatingInterface.transform, new Vector3(-0.05f, 0, 0), 0.02f);
-		GameObject consoleContainer = Make("World Console", cameraObject.transform, new Vector3(0, -0.3f, 1));
+		GameObject consoleContainer = Make("World Console", player, new Vector3(0, 1.4f, 1));
 		GameObject console = Make("Console Text", consoleContainer.transform, Vector3.zero);
 		console.AddComponent<Text>();
 		console.AddComponent<VRMT_WorldConsole>().container = consoleContainer;

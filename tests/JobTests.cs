@@ -41,6 +41,8 @@ public class JobTests
 		Assert.True(VRMT_GameController.VrActive);
 		Assert.Equal("Rift Camera", Camera.main.name);
 		Assert.False(Object.FindObjectsOfType<VRMT_KeyboardMouseInput>()[0].enabled);
+		Run("key `");
+		Assert.True(Find("World Console").activeInHierarchy);
 	}
 
 	[Fact]
