@@ -139,17 +139,17 @@ namespace UnityEngine
 
 	public class AndroidJavaObject { }
 
-	public enum RPCMode { All, AllBuffered, Others, OthersBuffered }
+	public enum RPCMode { All, OthersBuffered }
 
 	/// <summary>
-	/// This program is the only peer: All and AllBuffered run the [RPC] method on the behaviours of this
-	/// object, Others and OthersBuffered reach nobody.
+	/// This program is the only peer: All runs the [RPC] method on the behaviours of this object,
+	/// OthersBuffered reaches nobody.
 	/// </summary>
 	public class NetworkView : Behaviour
 	{
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered)
+			if (mode == RPCMode.OthersBuffered)
 				return;
 			foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
 			{

@@ -206,7 +206,6 @@ namespace UnityEngine
 		public Vector3 lossyScale { get { return HasParent ? Vector3.Scale(parentTransform.lossyScale, localScale) : localScale; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Transform GetChild(int index) { return children[index]; }
 
