@@ -13,7 +13,9 @@ public class VRMT_Entity : MonoBehaviour
 
 		GameObject go = (GameObject)Instantiate(VRMT_Artpack.Props[propIdx], position, rotation);
 		go.transform.parent = entityContainer;
-		VRMT_Entity entity = go.GetComponent<VRMT_Entity>() ?? go.AddComponent<VRMT_Entity>();
+		VRMT_Entity entity = go.GetComponent<VRMT_Entity>();
+		if (!entity)
+			entity = go.AddComponent<VRMT_Entity>();
 		entity.originalArtpackPropIdx = propIdx;
 		return go.transform;
 	}

@@ -149,14 +149,13 @@ public class VRMT_EntitySaveLoad {
 
     private static void SaveLocalFile() {
         // Both branches overwrite the file; a missing directory makes this throw, as nothing here
-        // catches it.
+        // catches it. The save data is built first, so a failure there leaves the old file whole.
+        JSONObject json = CreateSaveString();
         StreamWriter writer;
         if (File.Exists(VRMT_Config.SceneToLoad))
             writer = new StreamWriter(VRMT_Config.SceneToLoad);
         else
             writer = File.CreateText(VRMT_Config.SceneToLoad);
-
-        JSONObject json = CreateSaveString();
 
         writer.WriteLine(json.Print());
         writer.Close();
@@ -241,8 +240,8 @@ public class VRMT_EntitySaveLoad {
 
                     // Span Points
                     GameObject prefab = VRMT_GameController.me.staticStuff.spanPointPrefab;
-                    // Replaced on each load. Saved ids are reused as is, so maxId in
-                    // VRMT_SpanPointEntity is not advanced past them.
+                    // Replaced on each load. Saved ids are reused as is; VRMT_SpanPointEntity.Start
+                    // advances maxId past them.
                     SpanPointsById = new System.Collections.Generic.Dictionary<int, VRMT_SpanPointEntity>();
 
                     // First pass creates every point so that next and prev ids can be resolved in

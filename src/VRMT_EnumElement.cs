@@ -29,8 +29,9 @@ public class VRMT_EnumElement : VRMT_UIElement
         // Create enumItem from prefab & set it up with a Component if it doesn't already have one
         Transform enumItem_t = ((GameObject)Object.Instantiate(VRMT_GameController.me.staticStuff.enumElement, parent.position
             + parent.up * -VRMT_GameController.me.uiSettings.buttonRowMargin * VRMT_UIElement.GetAndIncrementElementNumber(), parent.rotation)).transform;
-        VRMT_EnumElement enumItem = enumItem_t.GetComponent<VRMT_EnumElement>()
-            ?? enumItem_t.gameObject.AddComponent<VRMT_EnumElement>();
+        VRMT_EnumElement enumItem = enumItem_t.GetComponent<VRMT_EnumElement>();
+        if (!enumItem)
+            enumItem = enumItem_t.gameObject.AddComponent<VRMT_EnumElement>();
 
         // The names of each item in the enum
         string[] itemNames = Enum.GetNames(reflectedField.FieldType);
@@ -47,8 +48,9 @@ public class VRMT_EnumElement : VRMT_UIElement
             button_t.name = itemNames[i];
             
             // Set up button
-            VRMT_ButtonElement button = button_t.GetComponent<VRMT_ButtonElement>()
-                ?? button_t.gameObject.AddComponent<VRMT_ButtonElement>();
+            VRMT_ButtonElement button = button_t.GetComponent<VRMT_ButtonElement>();
+            if (!button)
+                button = button_t.gameObject.AddComponent<VRMT_ButtonElement>();
             button.reflectedField = reflectedField;
             button.reflectedObject = reflectedObject;
             button.action = "selectToolSetting";

@@ -66,8 +66,9 @@ public class VRMT_Interface : MonoBehaviour
 		button_t.localRotation = Quaternion.identity;
 		button_t.name = action + " " + parameter;
 
-		VRMT_ButtonElement button = button_t.GetComponent<VRMT_ButtonElement>()
-			?? button_t.gameObject.AddComponent<VRMT_ButtonElement>();
+		VRMT_ButtonElement button = button_t.GetComponent<VRMT_ButtonElement>();
+		if (!button)
+			button = button_t.gameObject.AddComponent<VRMT_ButtonElement>();
 		button.action = action;
 		button.parameters = parameter.ToString();
 		button.vrmtInterface = this;

@@ -15,7 +15,7 @@ public class VRMT_SpanPointEntity : VRMT_ConstraintListener {
     [System.NonSerialized] public GameObject fillerPiece;
     [System.NonSerialized] public Vector3 origPieceLocalScale;
     [System.NonSerialized] public float origLocalScaleOnAxis;
-    [System.NonSerialized] public int id;
+    [System.NonSerialized] public int id = -1;
 
     static int maxId = 0;
     static Transform spanPointContainer;
@@ -38,8 +38,11 @@ public class VRMT_SpanPointEntity : VRMT_ConstraintListener {
 
     void Start() {
         // Runs after Instantiate, at the next frame; the load code assigns id right after
-        // Instantiate, before Start.
-        id = maxId++;
+        // Instantiate, before Start, and that id is kept, with the counter moved past it.
+        if (id < 0)
+            id = maxId++;
+        else
+            maxId = Mathf.Max(maxId, id + 1);
     }
 
     /// <summary>
@@ -179,6 +182,7 @@ public class VRMT_SpanPointEntity : VRMT_ConstraintListener {
             Destroy(t.gameObject);
         }
         pieces.Clear();
+        pieceCount = 0;
     }
 
     /// <summary>

@@ -40,6 +40,9 @@ public class SaveLoadTests
 		Run("key space", "click saveScene");
 		Assert.True(VRMT_EntitySaveLoad.AllChangesSaved);
 		string saved = File.ReadAllText(VRMT_Config.SceneToLoad);
+		new GameObject("Not an entity").transform.parent = VRMT_Entity.entityContainer;
+		Assert.Contains("NullReferenceException", Log(() => Run("click saveScene")));
+		Assert.Equal(saved, File.ReadAllText(VRMT_Config.SceneToLoad));
 
 		Start();
 		Run("key space");
@@ -55,6 +58,7 @@ public class SaveLoadTests
 		Assert.True(points[0].next == points[1] && points[1].next == points[2] && points[2].next == null);
 		Assert.True(points[0].prev == null && points[1].prev == points[0] && points[2].prev == points[1]);
 		Assert.Equal(2.5f, points[1].transform.position.z);
+		Assert.Equal(new[] { 0, 1, 2 }, points.Select(p => p.id));
 	}
 
 	[Fact]
