@@ -145,7 +145,7 @@ public class VRMT_ButtonHandler
         }
 
         // Recorded for every held button, so the next gear tick measures from here.
-        lastTouchPosition = (Vector2)Input.mousePosition;
+        lastTouchPosition = Input.mousePosition;
     }
 
     #region HandleButton methods for specific button actions

@@ -344,8 +344,7 @@ public class VRMT_EntitySaveLoad {
         try {
             using (var sr = new StreamReader(VRMT_Config.SceneToLoad)) {
 
-                JSONObject json = new JSONObject(sr.ReadToEnd());
-                return json;
+                return new JSONObject(sr.ReadToEnd());
             }
         } catch (Exception e) {
             // Any read or parse failure is logged and reported as nullJO, which LoadFromJSON then

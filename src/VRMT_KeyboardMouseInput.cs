@@ -68,7 +68,7 @@ public class VRMT_KeyboardMouseInput : VRMT_HardwareInput
 			{
 				RaycastHit hit;
 				// If the mouse is on the UI layer
-				if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, (int)VRMT_Layers.vrGUIMask | (int)VRMT_Layers.uGUIMask))
+				if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, VRMT_Layers.vrGUIMask | VRMT_Layers.uGUIMask))
 				{
 					var button = hit.collider.GetComponent<VRMT_ButtonElement>();
 					if (button) VRMT_ButtonHandler.HandleButton(button, State.On);
@@ -82,7 +82,7 @@ public class VRMT_KeyboardMouseInput : VRMT_HardwareInput
 			{
 				RaycastHit hit;
 				// If the mouse is on the UI layer
-				if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, (int)VRMT_Layers.vrGUIMask))
+				if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, VRMT_Layers.vrGUIMask))
 				{
 					var button = hit.collider.GetComponent<VRMT_ButtonElement>();
 					if (button) VRMT_ButtonHandler.HandleButtonHeld(button);

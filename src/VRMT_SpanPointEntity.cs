@@ -116,8 +116,7 @@ public class VRMT_SpanPointEntity : VRMT_ConstraintListener {
                     foreach (var c in go.GetComponents<Collider>()) {
                         Destroy(c);
                     }
-                    Transform trans = go.transform;
-                    pieces.Add(trans);
+                    pieces.Add(go.transform);
                 }
             } else if (pieceCount < pieces.Count) {
                 int countBefore = pieces.Count;

@@ -29,7 +29,7 @@ public class VRMT_WorldConsole : MonoBehaviour
     /// <summary>
     /// Always writes to the Unity log; the on-screen text is updated only once a console has woken.
     /// </summary>
-    public static void Log(string message, Object target = null, LogType logType = new LogType())
+    public static void Log(string message, Object target = null, LogType logType = LogType.Log)
     {
         Debug.Log("WC.Log: " + message + (target != null ? " (on " + target.name : string.Empty), target);
 
